@@ -1,6 +1,4 @@
 using net.evtanex.FPSCounter;
-using net.evtanex.Helpers;
-using net.evtanex.JsonSettings;
 using net.evtanex.Singleton;
 using UnityEngine;
 
