@@ -13,5 +13,10 @@ public class FlipperController : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
+		_Timer -= Time.fixedDeltaTime;
+		if(_Timer <= 0){
+			GetComponent<Animation>().Play();
+			_Timer = _TimerMax;
+		}
 	}
 }

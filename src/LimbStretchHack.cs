@@ -10,5 +10,6 @@ public class LimbStretchHack : MonoBehaviour {
 	}
 
 	public void LateUpdate(){
+		_Transform.localPosition = startPosition;
 	}
 }

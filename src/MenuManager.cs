@@ -293,6 +293,7 @@ public class MenuManager : MonoBehaviour
 
 	public void SkipLevel ()
 	{
+		LoadNextLevel (false);
 	}
 
 	public void LoadLevel (int levelNumber)
@@ -498,6 +499,7 @@ public class MenuManager : MonoBehaviour
 			yield return new WaitForEndOfFrame ();
 		}
 		_CrashedScreen.SetActive (true);
+		_SkipLevel.SetActive (_DeathCount >= _DeathCountMax);
 		_PlayButton.StopRecording ();
 		_CrashedLabel.gameObject.SetActive (true);
 		_CrashedLabel.text = "Restarting from last checkpoint in 3 seconds\n";
