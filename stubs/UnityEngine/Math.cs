@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public static Quaternion Euler(float x, float y, float z) => From(Num.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
 		public static Quaternion Inverse(Quaternion q) => From(Num.Quaternion.Inverse(q.N));
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => From(Num.Quaternion.Slerp(a.N, b.N, Mathf.Clamp01(t)));
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => From(Num.Quaternion.Lerp(a.N, b.N, Mathf.Clamp01(t)));
 
 		/// <summary>The rotation whose z axis points along forward, with y as near world up as it can be.</summary>
 		public static Quaternion LookRotation(Vector3 forward)
@@ -63,7 +61,6 @@ namespace UnityEngine
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static float Abs(float v) => System.MathF.Abs(v);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static int RoundToInt(float v) => (int)System.Math.Round(v);
 	}

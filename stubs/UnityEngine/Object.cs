@@ -87,7 +87,6 @@ namespace UnityEngine
 		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-		public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
 		public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() where T : Component => gameObject.GetComponentInParent<T>();
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
@@ -118,7 +117,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get => _parent; set => SetParent(value, true); }
+		public Transform parent => _parent;
 		public Transform root => _parent == null ? this : _parent.root;
 		public Vector3 up => rotation * Vector3.up;
 
