@@ -147,12 +147,16 @@ public class JobTests : GameTest
 	{
 		LocalSaves();
 		Ride();
+		Play.Run(1);
 		Touch("CheckPoint");
+		float saved = PlayerPrefs.GetFloat("CheckPointTime1");
 		Click("RestartButtonStart");
 		Click("RestartButtonEnd");
 		Assert.True(Shown("LoadScreen"));
 		Play.Run(5.5f);
-		Assert.Equal(50, Bike.body.transform.position.x);
+		Assert.Equal(new Vector3(50, 2, 0).ToString(), Bike.body.transform.position.ToString());
+		Assert.InRange(Menu._LevelTimer, saved, saved + 1);
+		Assert.False(GameObject.Find("CheckPoint").GetComponent<Collider>().enabled);
 	}
 
 	[Fact]

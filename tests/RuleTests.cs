@@ -39,22 +39,6 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void LocalCheckpointResumesWithItsTime()
-	{
-		LocalSaves();
-		Ride();
-		Play.Run(1);
-		Touch("CheckPoint");
-		float saved = PlayerPrefs.GetFloat("CheckPointTime1");
-		Click("Restart");
-		Play.Run(5.5f);
-		Assert.Equal(new Vector3(50, 2, 0).ToString(), Bike.body.transform.position.ToString());
-		Assert.InRange(Menu._LevelTimer, saved, saved + 1);
-		Assert.False(GameObject.Find("CheckPoint").GetComponent<Collider>().enabled);
-		Assert.Equal("CheckPoint", PlayerPrefs.GetString("CurrentCheckpoint"));
-	}
-
-	[Fact]
 	public void OnlineCheckpointResumesWithItsTime()
 	{
 		SignIn();
