@@ -62,9 +62,6 @@ public class Idnet
 		callback?.Invoke(null);
 	}
 
-	IEnumerable<KeyValuePair<string, int>> Ranked(string table) => !tables.TryGetValue(table, out var scores) ? Enumerable.Empty<KeyValuePair<string, int>>()
-		: TimerLeaderboard ? scores.OrderBy(s => s.Value) : scores.OrderByDescending(s => s.Value);
-
 	/// <summary>Keeps the user's best score in the table: the lowest when TimerLeaderboard, else the highest.</summary>
 	public void PostHighscore(int score, string table, Action<long, Exception> callback)
 	{
@@ -85,8 +82,10 @@ public class Idnet
 	public void Leaderboard(string table)
 	{
 		Debug.Log("id.net leaderboard " + table + ":");
+		if (!tables.TryGetValue(table, out var scores)) return;
 		int rank = 0;
-		foreach (var s in Ranked(table)) Debug.Log("  " + ++rank + ". " + s.Key + " " + s.Value);
+		foreach (var s in TimerLeaderboard ? scores.OrderBy(s => s.Value) : scores.OrderByDescending(s => s.Value))
+			Debug.Log("  " + ++rank + ". " + s.Key + " " + s.Value);
 	}
 
 	public void Y8LogoClicked() => Application.OpenURL("https://www.y8.com");
