@@ -139,8 +139,9 @@ public class MenuManager : MonoBehaviour
 				PausePressed ();
 			}
 			// Race time and driving keys count only while the game HUD is up and the load screen
-			// is gone. That covers the pause, crash and win screens, which hide _GameScreen2.
-			if (!_LoadScreen.activeSelf && _GameScreen2.activeSelf) {	
+			// is gone. That covers the pause, crash and win screens, which hide _GameScreen2. The
+			// frame whose Escape resumed is skipped, so the same Escape does not pause again.
+			else if (!_LoadScreen.activeSelf && _GameScreen2.activeSelf) {	
 				_LevelTimer += Time.deltaTime;
 				if ((bool)_TimeLabel) {
 					// The third field is hundredths, for example 75.456 s shows as "01:15:45".
@@ -271,10 +272,10 @@ public class MenuManager : MonoBehaviour
 	public void RestartButtonEnd ()
 	{
 		// Release after at least 1 second clears the checkpoint. A shorter tap reloads from the
-		// last checkpoint.
+		// last checkpoint. A release after Update has already restarted the course does nothing.
 		if (_RestartTimer >= 1) {
 			RestartCourse ();
-		} else {
+		} else if (_RestartTimer >= 0) {
 			Restart ();
 		}
 		_RestartTimer = -1;
@@ -372,6 +373,9 @@ public class MenuManager : MonoBehaviour
 			Idnet.I.Get<string> ("CheckPoint" + _LevelNumber, (keyValuePair, getException) => {
 				if (getException != null) {
 					Debug.Log (getException.Message);
+					if (waitingForCheckpoint <= 0) {
+						return;
+					}
 					player = Instantiate (_MotorCyclePrefab, startPosition.transform.position, Quaternion.identity) as GameObject;
 					_LevelTimer = 0;
 					waitingForCheckpoint = 0;
@@ -406,8 +410,8 @@ public class MenuManager : MonoBehaviour
 			// Online checkpoint lookup waits up to 30 seconds, counted in fixed-update steps. The
 			// Get callback sets waitingForCheckpoint to 0 once it has spawned the player, which
 			// ends this loop. If the budget runs out first, the player spawns at the start with a
-			// zero timer. A reply arriving after that is ignored because the callback checks
-			// waitingForCheckpoint > 0.
+			// zero timer. A reply or failure arriving after that is ignored because the callback
+			// checks waitingForCheckpoint.
 			while (waitingForCheckpoint > 0) {
 				waitingForCheckpoint -= Time.fixedDeltaTime;
 				if (waitingForCheckpoint <= 0) {
@@ -591,6 +595,10 @@ public class MenuManager : MonoBehaviour
 
 	private void ScorePostedCallback (long l, Exception e)
 	{
+		if (e != null) {
+			Debug.Log (e.Message);
+			return;
+		}
 		Idnet.I.TimerLeaderboard = true;
 		Idnet.I.Leaderboard ("Level " + _LevelNumber);
 	}
@@ -607,8 +615,9 @@ public class MenuManager : MonoBehaviour
 			PlayerPrefs.Save ();
 		}
 		_LevelNumber++;
-		// Past level 10 the flow returns to level select instead of loading a new level.
-		if (_LevelNumber < 11) {
+		// Past the edition's last level the flow returns to level select instead of loading a new
+		// level.
+		if (_LevelNumber <= _NumLevels [(int)_GameName]) {
 			LoadLevel (_LevelNumber);
 		} else {
 			_Overlay.gameObject.SetActive (true);
@@ -846,8 +855,8 @@ public class MenuManager : MonoBehaviour
 	public void OnlineSavesButton ()
 	{
 		_LoginPanel.SetActive (false);
-		// carryOn is cleared only if the Login callback runs and succeeds before Login returns.
-		// Otherwise Register is also called straight after.
+		// Login answers later, so a failed login goes on to Register from the Login callback.
+		// carryOn is cleared only if that callback runs and succeeds before Login returns.
 		bool carryOn = true;
 		Idnet.I.Login ((loginRegisterException) => {
 			if (Idnet.User.LoggedIn ()) {
@@ -873,6 +882,7 @@ public class MenuManager : MonoBehaviour
 				});
 			} else {
 				_LoginPanel.SetActive (true);
+				Register ();
 			}
 		});
 
@@ -880,7 +890,7 @@ public class MenuManager : MonoBehaviour
 			return;
 		}
 
-		Idnet.I.Register ((loginRegisterException) => {
+		void Register () => Idnet.I.Register ((loginRegisterException) => {
 			if (Idnet.User.LoggedIn ()) {
 				LoggedIn ();
 				Debug.Log ("User logged in: Nickname " + Idnet.User.Current.Nickname);

@@ -120,7 +120,8 @@ public class JobTests : GameTest
 		Assert.Equal("Level 1", Text("LevelLabel"));
 		Hold(KeyCode.Escape, Play.Step);
 		Assert.True(Shown("PausedScreen"));
-		Click("PausePressed");
+		Hold(KeyCode.Escape, Play.Step);
+		Assert.Equal(1, Time.timeScale);
 		Hold(KeyCode.R, Play.Step);
 		Assert.True(Shown("LoadScreen"));
 	}

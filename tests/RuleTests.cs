@@ -99,8 +99,10 @@ public class RuleTests : GameTest
 		Click("RestartButtonStart");
 		Play.Run(1.1f);
 		Assert.False(PlayerPrefs.HasKey("CheckPoint1"));
+		Click("RestartButtonEnd");
 		Play.Run(5.5f);
 		Assert.Equal(0, Bike.body.transform.position.x);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Level"));
 	}
 
 	[Fact]
@@ -141,9 +143,10 @@ public class RuleTests : GameTest
 	[Fact]
 	public void NextLevelAfterTheLastReturnsToLevelSelect()
 	{
-		PlayerPrefs.SetInt("levelMax", 10);
+		PlayerPrefs.SetInt("levelMax", 3);
 		LocalSaves();
-		Ride(10);
+		Menu._NumLevels[(int)Menu._GameName] = 3;
+		Ride(3);
 		Touch("Finish");
 		Click("LoadNextLevelButtonPress");
 		Play.Run(.2f);
