@@ -143,14 +143,14 @@ public class MenuManager : MonoBehaviour
 			// frame whose Escape resumed is skipped, so the same Escape does not pause again.
 			else if (!_LoadScreen.activeSelf && _GameScreen2.activeSelf) {	
 				_LevelTimer += Time.deltaTime;
-				if ((bool)_TimeLabel) {
+				if (_TimeLabel) {
 					// The third field is hundredths, for example 75.456 s shows as "01:15:45".
 					// Minutes wrap at 60 because TimeSpan.Minutes excludes hours.
 					TimeSpan t = TimeSpan.FromSeconds (_LevelTimer);
 					_TimeLabel.text = "" + string.Format ("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds / 10);
 				}
 
-				if ((bool)_FinishTransform && (bool)_PlayerTransform) {
+				if (_FinishTransform && _PlayerTransform) {
 					// Distance to finish ignores height, measuring only in the horizontal plane.
 					Vector3 posFin = _FinishTransform.position;
 					posFin.y = 0;
@@ -213,7 +213,7 @@ public class MenuManager : MonoBehaviour
 		_Overlay.CrossFadeAlpha (1f, 0, false);
 
 		GameObject oldPlayer = GameObject.FindGameObjectWithTag ("Player");
-		if ((bool)oldPlayer) {
+		if (oldPlayer) {
 			Destroy (oldPlayer);
 		}
 
@@ -243,7 +243,7 @@ public class MenuManager : MonoBehaviour
 		StartCoroutine (FadeMusic (true));
 
 		GameObject oldPlayer = GameObject.FindGameObjectWithTag ("Player");
-		if ((bool)oldPlayer) {
+		if (oldPlayer) {
 			Destroy (oldPlayer);
 		}
 		_WinScreen.SetActive (false);
@@ -330,7 +330,7 @@ public class MenuManager : MonoBehaviour
 		}
 		_LevelNumber = levelNumber;
 		GameObject oldPlayer = GameObject.FindGameObjectWithTag ("Player");
-		if ((bool)oldPlayer) {
+		if (oldPlayer) {
 			Destroy (oldPlayer);
 		}
 		// Each one-second wait gives the destroyed player and levels time to disappear before the
@@ -426,7 +426,7 @@ public class MenuManager : MonoBehaviour
 		// that spawning the bike has set Motorcycle_Controller.Instance.
 		_FinishTransform = GameObject.FindGameObjectWithTag ("Finish").transform;
 		_PlayerTransform = Motorcycle_Controller.Instance.body.transform;
-		if ((bool)_FinishTransform && (bool)_PlayerTransform) {
+		if (_FinishTransform && _PlayerTransform) {
 			Vector3 posFin = _FinishTransform.position;
 			posFin.y = 0;
 			Vector3 posPla = _PlayerTransform.position;
