@@ -25,9 +25,8 @@ public class CameraController : MonoBehaviour {
 	public void ResetCamera(Transform t){
 		target = t;
 		transform.position = Vector3.Lerp(transform.position, target.position + new Vector3 (1f, 2f, -8f), 1f);
-		// This local hides the rotationDamping field.
-		Quaternion rotationDamping = Quaternion.LookRotation(target.position + new Vector3 (1f, 0f, 0f) - transform.position);
-		transform.rotation = Quaternion.Slerp(transform.rotation, rotationDamping, 1f);
+		Quaternion targetRotation = Quaternion.LookRotation(target.position + new Vector3 (1f, 0f, 0f) - transform.position);
+		transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 1f);
 	}
 
 	void LateUpdate () {
@@ -52,8 +51,8 @@ public class CameraController : MonoBehaviour {
 			// distance 2.5 or more, so a far camera closes in more slowly.
 			_Transform.position = Vector3.Lerp(_Transform.position, desired, Time.deltaTime * Mathf.Clamp(5f-dist, 2.5f, 5f));
 
-			Quaternion rotationDamping = Quaternion.LookRotation(target.position + new Vector3 (2f, 0f, 0f) - _Transform.position);
-			_Transform.rotation = Quaternion.Slerp(_Transform.rotation, rotationDamping, Time.deltaTime*3f);
+			Quaternion targetRotation = Quaternion.LookRotation(target.position + new Vector3 (2f, 0f, 0f) - _Transform.position);
+			_Transform.rotation = Quaternion.Slerp(_Transform.rotation, targetRotation, Time.deltaTime*rotationDamping);
 		}
 
 	}
