@@ -393,15 +393,15 @@ public class MenuManager : MonoBehaviour
 						// The checkpoint time is fetched only after the player is placed.
 						// _LevelTimer may therefore start counting from 0 and jump to the saved
 						// time when this reply lands.
-						Idnet.I.Get<float> ("CheckPointTime" + _LevelNumber, (keyValuePair1, getException1) => {
-							if (getException1 != null) {
-								Debug.Log ("Get failed for '" + keyValuePair1.Key + "'probably no data available on server with this key");
+						Idnet.I.Get<float> ("CheckPointTime" + _LevelNumber, (timeKeyValuePair, timeGetException) => {
+							if (timeGetException != null) {
+								Debug.Log ("Get failed for '" + timeKeyValuePair.Key + "'probably no data available on server with this key");
 							} else {
-								if (string.IsNullOrEmpty (keyValuePair1.Key)) {
+								if (string.IsNullOrEmpty (timeKeyValuePair.Key)) {
 									return;
 								}
-								Debug.Log ("Retrieved '" + keyValuePair1.Key + "' with value '" + keyValuePair1.Value + "'.");
-								_LevelTimer = keyValuePair1.Value;
+								Debug.Log ("Retrieved '" + timeKeyValuePair.Key + "' with value '" + timeKeyValuePair.Value + "'.");
+								_LevelTimer = timeKeyValuePair.Value;
 							}
 						});
 					}
