@@ -20,7 +20,7 @@ public class BodyTrigger : MonoBehaviour {
 	public GameObject prefabInGameMenu;
 	public static bool finish = false;
 
-	GameObject mobilecontrollsmager;
+	GameObject mobileControlsManager;
 	void OnTriggerEnter(Collider collider){
 		if(finish) return;
 		
